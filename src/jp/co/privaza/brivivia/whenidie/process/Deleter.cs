@@ -43,18 +43,15 @@ namespace jp.co.privaza.brivivia.whenidie.process
 				foreach ( int pass in passes )
 				{
 					fs.Seek( 0, SeekOrigin.Begin );
+					for ( int i = 0 ; i < buf.Length ; i++ )
+					{
+						buf[i] = ( byte )pass;
+					}
 					for ( long pos = 0 ; pos < length ; pos += buf.Length )
 					{
 						if ( pass == RANDOM )
 						{
 							random.NextBytes( buf );
-						}
-						else
-						{
-							for ( int i = 0 ; i < buf.Length ; i++ )
-							{
-								buf[i] = ( byte )pass;
-							}
 						}
 						fs.Write( buf, 0, ( int )Math.Min( buf.Length, length - pos ) );
 					}
