@@ -19,8 +19,8 @@ namespace jp.co.privaza.brivivia.whenidie.entity
 		{
 			// 最後の'\\'を探す
 			int pos = filePathName.LastIndexOf( "\\" );
-			fileName = filePathName.Substring( pos, filePathName.Length - pos );
-			filePath = filePathName.Substring( 0, pos );
+			fileName = filePathName.Substring( pos + 1 );
+			filePath = filePathName.Substring( 0, Math.Max( pos, 0 ) );
 		}
 		
 		
