@@ -64,14 +64,20 @@ namespace whenidie.Tests
 				saved.EnableDelete = false;
 				saved.ExecuteFile = "/home/user/遺言.txt";
 				saved.EnableSettingPassword = true;
-				saved.SettingPassword = "pass";
+				saved.SettingPassword = "合言葉";
 				saved.EnableOpenSesami = true;
 				saved.Question = "最初の猫の名前は?";
 				saved.Answer = "たま";
 				saved.ProcessPriority = 2;
-				saved.EncryptionKey = "key";
+				saved.EncryptionKey = "暗号化キー";
 				saved.PlainFileName = "遺言.txt";
 				DataManager.saveSystemUserSetting( saved );
+				
+				// パスワード・答え・暗号化キーはそのままの形でファイルに残らない
+				string written = File.ReadAllText( DataManager.SystemFilePathName_UserSetting );
+				Assert.DoesNotContain( "合言葉", written );
+				Assert.DoesNotContain( "たま", written );
+				Assert.DoesNotContain( "暗号化キー", written );
 				
 				UserSetting loaded = DataManager.loadSystemUserSetting();
 				foreach ( PropertyInfo property in typeof( UserSetting ).GetProperties() )

@@ -1,5 +1,8 @@
+using System;
 using System.Collections;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using jp.co.privaza.brivivia.whenidie.entity;
 
 namespace jp.co.privaza.brivivia.whenidie.control
@@ -96,6 +99,7 @@ namespace jp.co.privaza.brivivia.whenidie.control
 		
 		/// <summary>
 		/// ユーザー設定を1行に1項目で書き出す。
+		/// パスワード・答え・暗号化キーは、このユーザーだけが戻せるように保護して書く。
 		/// </summary>
 		private static void writeUserSetting( UserSetting data, string fileName )
 		{
@@ -104,12 +108,12 @@ namespace jp.co.privaza.brivivia.whenidie.control
 				data.EnableDeleteString(),
 				data.ExecuteFile,
 				data.EnableSettingPassword ? "1" : "0",
-				data.SettingPassword,
+				protect( data.SettingPassword ),
 				data.EnableOpenSesamiString(),
 				data.Question,
-				data.Answer,
+				protect( data.Answer ),
 				data.ProcessPriority.ToString(),
-				data.EncryptionKey,
+				protect( data.EncryptionKey ),
 				data.PlainFileName } );
 		}
 		
@@ -128,14 +132,26 @@ namespace jp.co.privaza.brivivia.whenidie.control
 			instance.EnableDelete = "1".Equals( lines[1] );
 			instance.ExecuteFile = lines[2];
 			instance.EnableSettingPassword = "1".Equals( lines[3] );
-			instance.SettingPassword = lines[4];
+			instance.SettingPassword = unprotect( lines[4] );
 			instance.EnableOpenSesami = "1".Equals( lines[5] );
 			instance.Question = lines[6];
-			instance.Answer = lines[7];
+			instance.Answer = unprotect( lines[7] );
 			instance.ProcessPriority = int.Parse( lines[8] );
-			instance.EncryptionKey = lines[9];
+			instance.EncryptionKey = unprotect( lines[9] );
 			instance.PlainFileName = lines[10];
 			return instance;
+		}
+		
+		private static string protect( string text )
+		{
+			return Convert.ToBase64String( ProtectedData.Protect(
+					Encoding.UTF8.GetBytes( text ?? "" ), null, DataProtectionScope.CurrentUser ) );
+		}
+		
+		private static string unprotect( string line )
+		{
+			return Encoding.UTF8.GetString( ProtectedData.Unprotect(
+					Convert.FromBase64String( line ), null, DataProtectionScope.CurrentUser ) );
 		}
 		
 		private static void readFileList( ArrayList list, string fileName )
