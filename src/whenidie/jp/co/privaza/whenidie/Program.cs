@@ -52,10 +52,12 @@ namespace jp.co.privaza.whenidie
 		{
 		/**
 		 * バージョン 1.2 のユーザ設定データの変換
+		 * (移行済みのデータがあれば、旧ファイルが消せずに残っていても上書きしない)
 		 */
 			
 			// 旧ユーザ設定情報の移行
-			if ( File.Exists( OldDataManager.DefaultFilePathName_UserSetting ) )
+			if ( File.Exists( OldDataManager.DefaultFilePathName_UserSetting )
+				&& ! File.Exists( DataManager.FilePathName_UserSetting ) )
 			{
 				UserSetting userSetting = OldDataManager.loadUserSetting();
 				DataManager.saveUserSetting( userSetting );
@@ -69,7 +71,8 @@ namespace jp.co.privaza.whenidie
 			}
 			
 			// 旧対象ファイル一覧の移行
-			if ( File.Exists( OldDataManager.DefaultFilePathName_TargetFileList ) )
+			if ( File.Exists( OldDataManager.DefaultFilePathName_TargetFileList )
+				&& ! File.Exists( DataManager.FilePathName_TargetFileList ) )
 			{
 				System.Collections.ArrayList target = new System.Collections.ArrayList();
 				OldDataManager.loadTargetFileList( target );
@@ -84,7 +87,8 @@ namespace jp.co.privaza.whenidie
 			}
 
 			// 旧除外ファイル一覧の移行
-			if ( File.Exists( OldDataManager.DefaultFilePathName_BreakedFileList ) )
+			if ( File.Exists( OldDataManager.DefaultFilePathName_BreakedFileList )
+				&& ! File.Exists( DataManager.FilePathName_BrokenFileList ) )
 			{
 				System.Collections.ArrayList broken = new System.Collections.ArrayList();
 				OldDataManager.loadBreakedFileList( broken );
