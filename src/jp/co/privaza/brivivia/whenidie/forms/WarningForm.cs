@@ -185,8 +185,13 @@ namespace jp.co.privaza.brivivia.whenidie.forms
 		{
 			string fileName = Environment.GetFolderPath( Environment.SpecialFolder.Desktop )
 					+ @"\" + userSettings.PlainFileName;
-			FileCipher.cipher( encipherFileName, fileName,
-					( new UTF8Encoding() ).GetBytes( userSettings.EncryptionKey ) );
+			if ( ! FileCipher.cipher( encipherFileName, fileName,
+					( new UTF8Encoding() ).GetBytes( userSettings.EncryptionKey ) ) )
+			{
+				MessageBox.Show( "デスクトップ上にファイル[ " + userSettings.PlainFileName + " ]を出力できませんでした。", "エラー",
+						MessageBoxButtons.OK, MessageBoxIcon.Error );
+				return;
+			}
 			
 			string msg;
 			msg = "デスクトップ上にファイル[ " + userSettings.PlainFileName + " ]を出力しました。";
