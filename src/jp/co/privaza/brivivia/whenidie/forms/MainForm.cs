@@ -79,6 +79,7 @@ namespace jp.co.privaza.brivivia.whenidie.forms
 					// パスワードが違えば設定を表示せずに終了
 					Close();
 				}
+				openSesami.Dispose();
 			}
 		}
 		
