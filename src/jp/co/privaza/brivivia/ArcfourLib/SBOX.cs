@@ -59,12 +59,7 @@ namespace jp.co.privaza.brivivia.ArcfourLib
 			int x = 0;
 			for ( int i = 0 ; i < sbox.Length ; i ++ )
 			{
-				int intSBOX = sbox[ i ];
-				if ( sbox[i] < 0 ) intSBOX = ( intSBOX + 256 );
-				int intKEY2 = key2[ i ];
-				if ( intKEY2 < 0 ) intKEY2 = ( intKEY2 + 256 );
-
-				x  = ( x + intSBOX + intKEY2 ) % SIZE;
+				x  = ( x + sbox[ i ] + key2[ i ] ) % SIZE;
 				byte tmp = sbox[i];
 				sbox[i] = sbox[x];
 				sbox[x] = tmp;
@@ -82,16 +77,13 @@ namespace jp.co.privaza.brivivia.ArcfourLib
 		/// <returns></returns>
 		public byte getByte()
 		{
-			byte bt = 0;
-			
 			this.idx = ( this.idx + 1 ) % SIZE;
 			this.num = ( this.num + sbox[ this.idx ] ) % SIZE;
 			byte tmp = sbox[ this.idx ];
 			sbox[ this.idx ] = sbox[ this.num ];
 			sbox[ this.num ] = tmp;
 			
-			bt = sbox[ ( sbox[ this.idx ] + sbox[ this.num ] ) % SIZE ];
-			return bt;
+			return sbox[ ( sbox[ this.idx ] + sbox[ this.num ] ) % SIZE ];
 		}	
 		
 	
