@@ -29,8 +29,8 @@ namespace jp.co.privaza.whenidie
 			}
 			else if ( args[0].Equals( "/whenidie" ) )
 			{
-				string f = Application.StartupPath + @"\" + Settings.encipherFileName;
-				if ( File.Exists( DataManager.SystemFilePathName_UserSetting ) && File.Exists( f ) )
+				string encipherFileName = Application.StartupPath + @"\" + Settings.encipherFileName;
+				if ( File.Exists( DataManager.SystemFilePathName_UserSetting ) && File.Exists( encipherFileName ) )
 				{
 					Application.Run( new WarningForm() );
 				}
